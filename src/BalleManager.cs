@@ -75,6 +75,7 @@ public class BalleManager : MonoBehaviour
             // Ajoute de la variabilité dans la direction verticale
             Vector2 direction = new Vector2(Random.Range(-0.5f, 0.5f), 1.2f).normalized;
             ballRb.velocity = direction * launchSpeed;
+            FindObjectOfType<Audio>().PlayShootSound();
         }
     }
 

@@ -24,6 +24,7 @@ public class BriqueVie : MonoBehaviour
             }
             else
             {
+                FindObjectOfType<Audio>().PlayBrickDestroyedSound();
                 transform.DOScaleX(0, 1f).OnComplete(() => {
                     // Score is added only when the shrink finishes, not on the killing hit.
                     Game.Instance.AddScore(brickscore);

@@ -84,6 +84,7 @@ public class Game : MonoBehaviour
     private void TogglePause()
     {
         isPaused = !isPaused;
+        GamePause.SetActive(isPaused);
 
         if (isPaused)
         {

@@ -22,6 +22,7 @@ public class PlayerMouvement : MonoBehaviour
         controls.Player.Move.performed += ctx => HandleMovePressed(ctx);
         // Releasing the input stops the pad immediately.
         controls.Player.Move.canceled += ctx => HandleMoveReleased();
+        CalculateBoundary();
     }
 
     public IEnumerator SpeedPowerUp(float duration)
@@ -79,11 +80,11 @@ public class PlayerMouvement : MonoBehaviour
 
         currentSpeed = Mathf.Lerp(currentSpeed, currentSpeed, 0.1f);
         float newX = rb.position.x + currentSpeed * Time.fixedDeltaTime;
-        rb.MovePosition(new Vector2(newX, rb.position.y));
         if (newX <= -boundary || newX >= boundary)
         {
             currentSpeed = 0;
             newX = Mathf.Clamp(newX, -boundary, boundary);
         }
+        rb.MovePosition(new Vector2(newX, rb.position.y));
     }
 }
