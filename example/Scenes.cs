@@ -135,7 +135,7 @@ public static class Scenes
     static void Dropdowns()
     {
         var sample = Make("Dropdown sample").AddComponent<DropdownSample>();
-        Inspector(sample, "text", Text("Text", ""));
+        Inspector(sample, "text", Text("Text", "").GetComponent<TextMeshProUGUI>());
         Inspector(sample, "dropdownWithoutPlaceholder", Make("Dropdown").AddComponent<TMP_Dropdown>());
         var withPlaceholder = Make("Dropdown with placeholder").AddComponent<TMP_Dropdown>();
         withPlaceholder.value = -1;
@@ -146,7 +146,6 @@ public static class Scenes
     /// <summary>Sets a [SerializeField] private field, as the inspector does.</summary>
     static void Inspector(object script, string field, object value)
     {
-        if (value is GameObject g) value = g.GetComponent<TextMeshProUGUI>();
         script.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(script, value);
     }
 

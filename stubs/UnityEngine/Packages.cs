@@ -41,7 +41,6 @@ namespace DG.Tweening
         }
         internal void Advance(float dt)
         {
-            if (target.dead || !Engine.tweens.Contains(this)) return;
             elapsed += dt;
             float t = Math.Min(1, elapsed / duration);
             apply(t);
