@@ -21,15 +21,14 @@ public class BalleManager : MonoBehaviour
         Vector3 initialSize = ball.transform.localScale;
         ball.transform.localScale = new Vector3(initialSize.x * 2, initialSize.y * 2, initialSize.z * 2);
         yield return new WaitForSeconds(duration);
-        ball.transform.localScale = initialSize;
+        ball.transform.localScale *= 0.5f;
     }
 
     public IEnumerator SpeedballePowerUp(float duration)
     {
-        float initialSpeed = launchSpeed; 
         launchSpeed *= 1.5f; 
         yield return new WaitForSeconds(duration);
-        launchSpeed = initialSpeed;
+        launchSpeed /= 1.5f;
     }
 
     private void Awake()
@@ -123,7 +122,7 @@ public class BalleManager : MonoBehaviour
     IEnumerator RespawnBall()
     {
         yield return new WaitForSeconds(2f);
-        ResetBall();
+        if (!isFired) ResetBall();
     }
 
     void ResetBall()

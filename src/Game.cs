@@ -43,11 +43,13 @@ public class Game : MonoBehaviour
     }
     public void retry()
     {
+        Time.timeScale = 1;
         SceneManager.LoadScene(1);
     }
 
     public void returnMainMenu()
     {
+        Time.timeScale = 1;
         SceneManager.LoadScene(0);
     }
 
@@ -138,8 +140,7 @@ public class Game : MonoBehaviour
     }
     public void GameOver()
     {
-        // Freezing time stops play behind the end screen. retry and the menu reload a scene, which
-        // leaves timeScale at 0 until something resets it.
+        // Freezing time stops play behind the end screen. retry and the menu set it back to 1.
         Time.timeScale = 0;
         Text_Gameover.SetActive(true);
         button_Retry.SetActive(true);

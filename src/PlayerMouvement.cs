@@ -27,11 +27,10 @@ public class PlayerMouvement : MonoBehaviour
 
     public IEnumerator SpeedPowerUp(float duration)
     {
-        float initialSpeed = speed;
         // currentSpeed only picks up the new speed on the next Move event.
         speed *= 2;
         yield return new WaitForSeconds(duration);
-        speed = initialSpeed;
+        speed /= 2;
     }
 
     public IEnumerator SizePowerUp(float duration)
@@ -41,7 +40,7 @@ public class PlayerMouvement : MonoBehaviour
         // calculation follows.
         padPlayer.transform.localScale = new Vector3(initialSize.x * 2, initialSize.y, initialSize.z);
         yield return new WaitForSeconds(duration);
-        padPlayer.transform.localScale = initialSize;
+        padPlayer.transform.localScale = new Vector3(padPlayer.transform.localScale.x / 2, initialSize.y, initialSize.z);
     }
 
     private void OnEnable()

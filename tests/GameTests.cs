@@ -154,6 +154,8 @@ public class GameTests
         Assert.Equal((true, -3.2f, "LIFE: 4"), (pad.activeInHierarchy, Ball().position.y, Text("LIFE")));
 
         Tap(KeyCode.Space);
+        Wait(1.1f);
+        Assert.True(Ball().position.y > 0);
         Ball().position = new Vector2(0, 10.5f);
         Engine.Step(2);
         Assert.Equal((4, -3.2f), (game.lives, Ball().position.y));
@@ -246,7 +248,7 @@ public class GameTests
         Assert.Equal((5, 27, false), (Find<Game>().lives, Bricks().Length, Shown("Game Over")));
         Find<Game>().Win();
         Click("Main Menu");
-        Assert.NotNull(Find<Menu_Manager>());
+        Assert.Equal((true, 1f), (Find<Menu_Manager>() != null, Time.timeScale));
         Load(1);
         Find<Game>().GameOver();
         Click("Quit");
@@ -275,12 +277,16 @@ public class GameTests
         var balle = Find<BalleManager>();
         var game = Find<Game>();
         var untouched = Object.Instantiate(manager.powerUpPrefabs[(int)bonus.PowerUpType.ExtraLife], pad.transform.position, Quaternion.identity);
-        foreach (var prefab in manager.powerUpPrefabs) Object.Instantiate(prefab, balle.transform.position, Quaternion.identity);
-        Engine.Step(2);
-        Assert.Equal((10f, 2f, 6, 2f, 7.5f), (pad.speed, pad.transform.localScale.x, game.lives, balle.transform.localScale.x, balle.launchSpeed));
-        Assert.True(untouched != null);
-        Wait(5.1f);
-        Assert.Equal((5f, 1f, 6, 1f, 5f), (pad.speed, pad.transform.localScale.x, game.lives, balle.transform.localScale.x, balle.launchSpeed));
+        for (int batch = 0; batch < 2; batch++)
+        {
+            foreach (var prefab in manager.powerUpPrefabs) Object.Instantiate(prefab, balle.transform.position, Quaternion.identity);
+            Engine.Step(2);
+            Assert.True(untouched != null);
+            Wait(3);
+        }
+        Assert.Equal((10f, 2f, 7, 2f, 7.5f), (pad.speed, pad.transform.localScale.x, game.lives, balle.transform.localScale.x, balle.launchSpeed));
+        Wait(2.1f);
+        Assert.Equal((5f, 1f, 7, 1f, 5f), (pad.speed, pad.transform.localScale.x, game.lives, balle.transform.localScale.x, balle.launchSpeed));
     }
 
     [Fact]
