@@ -154,6 +154,8 @@ public class GameTests
         Assert.Equal((true, -3.2f, "LIFE: 4"), (pad.activeInHierarchy, Ball().position.y, Text("LIFE")));
 
         Tap(KeyCode.Space);
+        // No pickups: the flight spans the first spawn.
+        Object.Destroy(Find<PowerUpManager>().gameObject);
         Wait(1.1f);
         Assert.True(Ball().position.y > 0);
         Ball().position = new Vector2(0, 10.5f);
