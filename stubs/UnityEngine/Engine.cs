@@ -36,7 +36,7 @@ namespace UnityEngine
             public float rate;
         }
 
-        internal static List<GameObject> Live => objects.Where(g => !g.dead && g.activeInHierarchy).ToList();
+        internal static List<GameObject> Live => objects.Where(g => g.activeInHierarchy).ToList();
 
         /// <summary>Takes the object out of the scene, so that it is only cloned.</summary>
         public static GameObject Prefab(GameObject g)
@@ -116,7 +116,7 @@ namespace UnityEngine
         static void Each(string message)
         {
             foreach (var b in Live.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
-                if (b.awake && !b.dead && b.gameObject.activeInHierarchy && b.started == (message != "Start"))
+                if (b.awake && b.gameObject.activeInHierarchy && b.started == (message != "Start"))
                 {
                     b.started = true;
                     Call(b, message);
@@ -179,7 +179,7 @@ namespace UnityEngine
         static void Send(GameObject g, string message, object arg)
         {
             foreach (var b in g.components.OfType<MonoBehaviour>().ToList())
-                if (!b.dead && b.awake) Call(b, message, arg);
+                if (b.awake) Call(b, message, arg);
         }
 
         static void Physics()
@@ -188,13 +188,13 @@ namespace UnityEngine
             var colliders = Live.SelectMany(g => g.components.OfType<Collider2D>()).ToList();
             foreach (var rb in Live.Select(g => g.GetComponent<Rigidbody2D>()).Where(r => r != null && !r.isKinematic).ToList())
             {
-                if (rb.dead) continue;
                 rb.velocity.y -= 9.81f * rb.gravityScale * dt;
                 rb.transform.position += (Vector3)(rb.velocity * dt);
                 var me = rb.GetComponent<Collider2D>();
+                if (me == null) continue;
                 foreach (var other in colliders)
                 {
-                    if (me == null || me.dead || other.dead || other.gameObject == me.gameObject) continue;
+                    if (other.gameObject == me.gameObject) continue;
                     Vector3 a = me.bounds.center, b = other.bounds.center, sa = me.bounds.size, sb = other.bounds.size;
                     float ox = (sa.x + sb.x) / 2 - Mathf.Abs(a.x - b.x), oy = (sa.y + sb.y) / 2 - Mathf.Abs(a.y - b.y);
                     if (ox <= 0 || oy <= 0)
