@@ -63,8 +63,8 @@ public class BriqueManager : MonoBehaviour
     /// </summary>
     public void SpawnBrique()
     {
-        float currentX = -4.5f;  // Position de départ en X
-        float currentY = 4.5f;   // Position de départ en Y
+        float currentX = startpositionx;  // Position de départ en X
+        float currentY = startpositiony;   // Position de départ en Y
         int typeCount = briqueConfiguration.types.Count;
         // Level 1 has 3 rows with fixed indices 2, 1, 0 from top to bottom, since (3-0)/3*2 = 2,
         // 2/3*2 = 1.33 -> 1 and 1/3*2 = 0.67 -> 0. The list therefore needs at least 3 types.
@@ -105,7 +105,7 @@ public class BriqueManager : MonoBehaviour
                 currentY -= 0.75f;
 
                 // Réinitialiser la position X pour la nouvelle ligne
-                currentX = -4.5f;
+                currentX = startpositionx;
             }
         }
         // Level 2 has 5 rows spread over the whole type list. With 4 types the top row gets
@@ -143,7 +143,7 @@ public class BriqueManager : MonoBehaviour
                 currentY -= 0.75f;
 
                 // Réinitialiser la position X pour la nouvelle ligne
-                currentX = -4.5f;
+                currentX = startpositionx;
             }
         }
         // Level 3 starts one unit lower, at y = 3.5, and swaps chosen grid cells for
