@@ -42,11 +42,11 @@ public class Menu_Manager : MonoBehaviour
     {
         // The name must match a parameter exposed on the AudioMixer, or SetFloat returns false and
         // nothing changes.
-        this.audioMixer.SetFloat("MusicVolume", volume);
+        audioMixer.SetFloat("MusicVolume", volume);
     }
     public void OptionsSFX(float volume)
     {
-        this.audioMixer.SetFloat("SFXVolume", volume);
+        audioMixer.SetFloat("SFXVolume", volume);
     }
     /// <summary>
     /// Saves the mixer's current values, not the slider positions.
@@ -54,17 +54,17 @@ public class Menu_Manager : MonoBehaviour
     public void SaveVolume()
     {
         float volume;
-        this.audioMixer.GetFloat("MusicVolume", out volume);
+        audioMixer.GetFloat("MusicVolume", out volume);
         PlayerPrefs.SetFloat("MusicVolume",volume);
         float volume2;
-        this.audioMixer.GetFloat("SFXVolume", out volume2);
+        audioMixer.GetFloat("SFXVolume", out volume2);
         PlayerPrefs.SetFloat("SFXVolume", volume2);
     }
     public void LoadVolume()
     {
         // With nothing saved yet, GetFloat returns 0 for both sliders.
-        this.musicSlider.value = PlayerPrefs.GetFloat("MusicVolume");
-        this.SFXSlider.value = PlayerPrefs.GetFloat("SFXVolume");
+        musicSlider.value = PlayerPrefs.GetFloat("MusicVolume");
+        SFXSlider.value = PlayerPrefs.GetFloat("SFXVolume");
     }
 
 }
