@@ -6,14 +6,14 @@ using UnityEngine;
 /// </summary>
 public class bonus : MonoBehaviour
 {
+    /// <summary>
+    /// ExtraLife is instant. The other types run a coroutine for effectDuration seconds.
+    /// </summary>
     public enum PowerUpType
     {
         Speed,
         Size,
         ExtraLife,
-        /// <summary>
-        /// ExtraLife is instant. The other types run a coroutine for effectDuration seconds.
-        /// </summary>
         balleSize,
         ballespeed
 
