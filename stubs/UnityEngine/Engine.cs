@@ -105,6 +105,10 @@ namespace UnityEngine
             foreach (var t in tweens.ToList()) t.Advance(Time.timeScale / 60f);
             foreach (var g in destroying.ToList()) Kill(g);
             destroying.Clear();
+            coroutines.RemoveAll(c => c.owner.dead);
+            timers.RemoveAll(t => t.owner.dead);
+            tweens.RemoveAll(t => t.target.dead);
+            touching.RemoveWhere(p => p.Item1.dead || p.Item2.dead);
         }
 
         static bool Catch(Func<bool> f)
@@ -159,10 +163,6 @@ namespace UnityEngine
             g.dead = true;
             foreach (var c in g.components) c.dead = true;
             objects.Remove(g);
-            coroutines.RemoveAll(c => c.owner.dead);
-            timers.RemoveAll(t => t.owner.dead);
-            tweens.RemoveAll(t => t.target.dead);
-            touching.RemoveWhere(p => p.Item1.dead || p.Item2.dead);
         }
 
         static void Unload()
